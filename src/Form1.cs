@@ -44,13 +44,12 @@ namespace Search_Me
             return Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
         }
 
+        // excluded holds full paths, as fullPath gives them.
         private void search(string folder, string wildcard, string[] excluded)
         {
             string full = fullPath(folder);
-            foreach (string ex in excluded) {
-                if (string.Equals(full, fullPath(ex), StringComparison.OrdinalIgnoreCase)) {
-                    return;
-                }
+            if (Array.Exists(excluded, ex => string.Equals(full, ex, StringComparison.OrdinalIgnoreCase))) {
+                return;
             }
             foreach (string file in Directory.GetFiles(folder, wildcard)) {
                 this.listView1.Items.Add(file);
@@ -73,7 +72,7 @@ namespace Search_Me
                 settings.efolders = addTo(settings.efolders, this.excludetxt.Text);
             }
             this.listView1.Items.Clear();
-            this.search(folder, wildcard, split(settings.efolders));
+            this.search(folder, wildcard, Array.ConvertAll(split(settings.efolders), fullPath));
             settings.sfolders = addTo(settings.sfolders, folder);
             settings.filewildcards = addTo(settings.filewildcards, wildcard);
             settings.Save();
