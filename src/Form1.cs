@@ -14,7 +14,6 @@ namespace Search_Me
         {
             InitializeComponent();
             this.fillcmbs();
-            // Refilling the lists may clear the boxes' text: show again what was searched.
             this.foldercmb.Text = folder;
         }
 
