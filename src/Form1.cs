@@ -85,13 +85,17 @@ namespace Search_Me
         {
             if (this.listView1.SelectedItems.Count == 1) {
                 string path = this.listView1.SelectedItems[0].Text;
-                new openWith(Path.GetExtension(path), path).ShowDialog();
+                using (openWith dialog = new openWith(Path.GetExtension(path), path)) {
+                    dialog.ShowDialog();
+                }
             }
         }
 
         private void optionsB_Click(System.Object sender, System.EventArgs e)
         {
-            new options().ShowDialog();
+            using (options dialog = new options()) {
+                dialog.ShowDialog();
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -42,6 +42,7 @@ namespace Search_Me
                     li.SubItems.Add(val);
                     listView1.Items.Add(li);
                 }
+                key.Close();
             }
         }
 
@@ -51,6 +52,9 @@ namespace Search_Me
             RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\SearchMe\\extensions\\" + ext, true);
             if (key != null && key.ValueCount > 0) {
                 boolean = true;
+            }
+            if (key != null) {
+                key.Close();
             }
             return boolean;
         }
@@ -62,6 +66,9 @@ namespace Search_Me
             if (key != null && key.SubKeyCount > 0) {
                 boolean = true;
             }
+            if (key != null) {
+                key.Close();
+            }
             return boolean;
         }
 
@@ -70,10 +77,10 @@ namespace Search_Me
             // Keys are created before the file dialog opens, so a cancelled choice still leaves an
             // empty key for this extension.
             if (!checkKeyExists()) {
-                Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\SearchMe\\extensions");
+                Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\SearchMe\\extensions").Close();
             }
             if (!isExtExists(ext)) {
-                Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\SearchMe\\extensions\\" + ext);
+                Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\SearchMe\\extensions\\" + ext).Close();
             }
             OpenFileDialog op = new OpenFileDialog();
             op.Title = "Select a software to open the file with";
@@ -83,6 +90,7 @@ namespace Search_Me
                 // another folder replaces the first entry.
                 Registry.SetValue(id, Path.GetFileName(op.FileName), op.FileName);
             }
+            op.Dispose();
             // Rebuilt whether or not a program was chosen.
             listView1.Items.Clear();
             showinfo(ext);

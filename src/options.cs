@@ -26,6 +26,10 @@ namespace Search_Me
             System.Windows.Forms.UserControl uc = new generalo();
             // A new instance is added on each click, so generalo's "Done" labels start hidden
             // again.
+            // Disposing the shown page also takes it out of panel1.
+            while (this.panel1.Controls.Count > 0) {
+                this.panel1.Controls[0].Dispose();
+            }
             this.panel1.Controls.Clear();
             this.panel1.Controls.Add(uc);
         }
@@ -33,6 +37,10 @@ namespace Search_Me
         private void contextmenuB_Click(System.Object sender, System.EventArgs e)
         {
             System.Windows.Forms.UserControl uc = new contextmenu();
+            // Disposing the shown page also takes it out of panel1.
+            while (this.panel1.Controls.Count > 0) {
+                this.panel1.Controls[0].Dispose();
+            }
             this.panel1.Controls.Clear();
             this.panel1.Controls.Add(uc);
         }
