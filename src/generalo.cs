@@ -16,7 +16,7 @@ namespace Search_Me
             InitializeComponent();
         }
 
-        private void button1_Click(System.Object sender, System.EventArgs e)
+        private void sFolderB_Click(System.Object sender, System.EventArgs e)
         {
             try {
                 Search_Me.Properties.Settings.Default.sfolders = string.Empty;
@@ -68,7 +68,7 @@ namespace Search_Me
         }
 
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button sFolderB;
         private System.Windows.Forms.Label sFolderl;
 
         private System.Windows.Forms.Button clearexcludedB;
@@ -78,7 +78,7 @@ namespace Search_Me
 
         private void InitializeComponent()
         {
-            this.button1 = new System.Windows.Forms.Button();
+            this.sFolderB = new System.Windows.Forms.Button();
             this.sFolderl = new System.Windows.Forms.Label();
             this.clearexcludedB = new System.Windows.Forms.Button();
             this.excludedl = new System.Windows.Forms.Label();
@@ -86,15 +86,15 @@ namespace Search_Me
             this.filesl = new System.Windows.Forms.Label();
             this.SuspendLayout();
             //
-            //button1
+            //sFolderB
             //
-            this.button1.Location = new System.Drawing.Point(21, 14);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(193, 23);
-            this.button1.TabIndex = 3;
-            this.button1.Text = "Clear saved search paths";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.sFolderB.Location = new System.Drawing.Point(21, 14);
+            this.sFolderB.Name = "sFolderB";
+            this.sFolderB.Size = new System.Drawing.Size(193, 23);
+            this.sFolderB.TabIndex = 3;
+            this.sFolderB.Text = "Clear saved search paths";
+            this.sFolderB.UseVisualStyleBackColor = true;
+            this.sFolderB.Click += new System.EventHandler(this.sFolderB_Click);
             //
             //sFolderl
             //
@@ -161,7 +161,7 @@ namespace Search_Me
             this.Controls.Add(this.excludedl);
             this.Controls.Add(this.clearexcludedB);
             this.Controls.Add(this.sFolderl);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.sFolderB);
             this.Name = "generalo";
             this.Size = new System.Drawing.Size(296, 262);
             this.ResumeLayout(false);

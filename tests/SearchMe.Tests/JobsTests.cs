@@ -148,7 +148,7 @@ public class JobsTests : IDisposable
         bool[] done = new bool[3];
 
         inDialog(() => click(main, "optionsB"), o => {
-            click(o, "button1");
+            click(o, "sFolderB");
             click(o, "clearexcludedB");
             click(o, "filesB");
             done = new[] { "sFolderl", "excludedl", "filesl" }.Select(l => find<Label>(o, l).Visible).ToArray();
