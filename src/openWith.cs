@@ -48,28 +48,28 @@ namespace Search_Me
 
         private bool isExtExists(string ext)
         {
-            bool boolean = false;
+            bool exists = false;
             RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\SearchMe\\extensions\\" + ext, true);
             if (key != null && key.ValueCount > 0) {
-                boolean = true;
+                exists = true;
             }
             if (key != null) {
                 key.Close();
             }
-            return boolean;
+            return exists;
         }
 
         private bool checkKeyExists()
         {
-            bool boolean = false;
+            bool exists = false;
             RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\SearchMe\\extensions", true);
             if (key != null && key.SubKeyCount > 0) {
-                boolean = true;
+                exists = true;
             }
             if (key != null) {
                 key.Close();
             }
-            return boolean;
+            return exists;
         }
 
         private void addB_Click(System.Object sender, System.EventArgs e)
