@@ -32,8 +32,7 @@ namespace Search_Me
         {
             RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\SearchMe\\extensions\\" + ext, true);
             if (key != null) {
-                string[] valueName = key.GetValueNames();
-                foreach (string itm in valueName) {
+                foreach (string itm in key.GetValueNames()) {
                     string id = "HKEY_CURRENT_USER\\Software\\SearchMe\\extensions\\" + ext;
                     // Yields the string "null" if the value disappears between listing the names
                     // and reading it.

@@ -17,8 +17,7 @@ namespace Search_Me
         }
         private void showFirstPanel()
         {
-            System.Windows.Forms.UserControl uc = new generalo();
-            this.panel1.Controls.Add(uc);
+            this.panel1.Controls.Add(new generalo());
         }
 
         private void generalB_Click(System.Object sender, System.EventArgs e)
