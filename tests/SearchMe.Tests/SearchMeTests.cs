@@ -8,13 +8,13 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
-// Each job is driven from the main window, through the forms as the program opens them.
-public class JobsTests : IDisposable
+// Each test drives the program through its windows and buttons, as the program opens them.
+public class SearchMeTests : IDisposable
 {
     private readonly string dir = Path.Combine(Path.GetTempPath(), "searchme-" + Path.GetRandomFileName());
     private const string extKey = "Software\\SearchMe\\extensions\\.smtest";
 
-    public JobsTests()
+    public SearchMeTests()
     {
         foreach (string f in new[] { "a.txt", "b.log", "sub/c.txt", "skip/d.txt", "skip/deep/e.txt", "f.smtest" }) {
             Directory.CreateDirectory(Path.GetDirectoryName(file(f)));
